@@ -1,0 +1,6 @@
+/// <summary>
+/// Carries no data; its type alone is the message listeners subscribe to.
+/// </summary>
+public class EVTRestart : GameEvent {
+	public EVTRestart(){}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Kinds of character shouts.
+/// </summary>
+public enum ShoutType
+{
+	STRandom, STNone, Die
+}
