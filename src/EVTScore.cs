@@ -7,7 +7,7 @@ public class EVTScore : GameEvent {
 	/// <summary>
 	/// Argument order is type, level name, then score, which differs from the field order.
 	/// </summary>
-	public EVTScore(ScoreType typeValue, string levelValue, int scoreValue)
+	public EVTScore(ScoreType typeValue, string levelValue = "", int scoreValue = 0)
 	{
 		scoreType = typeValue;
 		levelName = levelValue;

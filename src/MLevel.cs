@@ -93,6 +93,7 @@ public class MLevel : MonoBehaviour
         Events.instance.AddListener<EVTDie>(ProceedDie);
         Events.instance.AddListener<EVTTakeCurrency>(ProceedCurrency);
         Events.instance.AddListener<EVTRestart>(ProceedRestart);
+        Events.instance.AddListener<EVTScore>(ProceedScore);
         StoreEvents.OnMarketPurchase += PurchaseSuccess;
     }
 
@@ -110,6 +111,7 @@ public class MLevel : MonoBehaviour
         Events.instance.RemoveListener<EVTDie>(ProceedDie);
         Events.instance.RemoveListener<EVTTakeCurrency>(ProceedCurrency);
         Events.instance.RemoveListener<EVTRestart>(ProceedRestart);
+        Events.instance.RemoveListener<EVTScore>(ProceedScore);
         StoreEvents.OnMarketPurchase -= PurchaseSuccess;
     }
     /// <summary>
@@ -416,9 +418,6 @@ public class MLevel : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// This handler is not registered in OnEnable, so EVTScore events do not reach it.
-    /// </summary>
     void ProceedScore (EVTScore e)
     {
         switch(e.scoreType)
