@@ -23,9 +23,17 @@ public static class Host
 
 	/// <summary>Starts the game as the start does (first scene, managers placed, menu loaded);
 	/// scenes given here replace the start's own.</summary>
-	public static MLevel StartGame(params (string name, Action build)[] scenes)
+	public static MLevel StartGame(params (string name, Action build)[] scenes) => StartGame(null, scenes);
+	public static MLevel StartGame(Action<MLevel> configure, params (string name, Action build)[] scenes)
 	{
 		Program.AddScenes();
+		if (configure != null)
+			Engine.AddScene("start", () =>
+			{
+				var managers = Program.Managers();
+				configure(managers.GetComponent<MLevel>());
+				new GameObject("ManagersPlacer").AddComponent<SCManagersPlacer>().objectsToPlace = new[] { managers };
+			});
 		foreach (var scene in scenes) Engine.AddScene(scene.name, scene.build);
 		Application.LoadLevel("start");
 		Engine.Run(7);
@@ -143,5 +151,31 @@ public static class Host
 		try { action(); }
 		finally { Console.SetOut(before); }
 		return writer.ToString();
+	}
+}
+
+public static class Scenes
+{
+	/// <summary>A scene holding only a camera tagged MainCamera.</summary>
+	public static void CameraOnly()
+	{
+		var camera = Host.Obj("Main Camera", tag: "MainCamera");
+		Host.Add<Camera>(camera);
+		Host.Add<SCMenuCamera>(camera);
+	}
+
+	/// <summary>Loads a scene through MLevel, as the game does, and lets the load finish.</summary>
+	public static void Load(string name)
+	{
+		Events.instance.Raise(new EVTLoadLevel(name));
+		Engine.Run(3.5f);
+	}
+
+	/// <summary>Finishes the loaded level as its player does, then goes back to the menu page left.</summary>
+	public static void Complete(int score, bool allCups, bool noSlams)
+	{
+		Events.instance.Raise(new EVTLevelComplete(score, allCups, noSlams, true));
+		Host.Raise(ActionType.ATLoadLevelAtLevelsPage);
+		Engine.Run(3.5f);
 	}
 }

@@ -1,0 +1,173 @@
+// The menu scene "00_00" as the scene holds it: the camera, the menu controller and every object it
+// names, the level pages with their items, the shop and the settings panel.
+using System.Linq;
+using UnityEngine;
+
+public class MenuScene
+{
+	public static MenuScene Last;
+	public SCMenuController controller;
+	public SCMenuButton play, back, shopButton, settings, rate, moreGames, pack1, pack2, pack3;
+	public GameObject levelPacks, shop, totalScore, page1Items;
+	public SpriteRenderer pack2Lock, pack3Lock;
+	public CPoints packPoints, pagePoints;
+	public SCSpriteNumbers total;
+	public CLelelItem[] items;
+	public readonly Sprite green = Host.Blank(), blue = Host.Blank(), white = Host.Blank(), black = Host.Blank();
+	// shop
+	public SCShopController shopController;
+	public SpriteRenderer rabbitButton, girlButton, dogButton, grannyButton;
+	public SCMenuButton girlSelect, girlBuy, dogSelect, dogBuy, grannySelect, grannyBuy, rabbitSelect, rabbitBuy;
+	public SCMenuButton characterTab, powerupsTab, carrotsTab, buyStar, buyPortal, buyMagnet, buyBottle, buy3000;
+	public GameObject characters, powerups, carrotPacks, carrots;
+	public readonly Sprite selected = Host.Blank(), select = Host.Blank();
+	public CPowerUp magnets;
+	public CStar stars;
+	// settings
+	public SCSettings panel;
+	public SCMenuButton music, effects, help, hideHelp;
+
+	public static ACCurrencyContainer[] Looks() => new[] { new ACCurrencyContainer
+		{ type = CurrencyType.CTCarrot, goldInstance = Host.Blank(), activeInstance = Host.Blank(), inactiveInstance = Host.Blank() } };
+
+	public static CCurrency Currency(string name, Transform parent, CurrencyShowOption showAs, float x = 0, float y = 0) =>
+		Host.Add<CCurrency>(Host.Obj(name, x, y, parent), new { currency = Looks(), showAs });
+
+	static CPoints Points(string name, bool levels, int count, MenuScene m)
+	{
+		var go = Host.Obj(name, 0, 2);
+		var renderers = Enumerable.Range(0, count).Select(i => Host.Add<SpriteRenderer>(Host.Obj("point" + i, i, 0, go.transform))).ToArray();
+		return Host.Add<CPoints>(go, new { blackPoint = m.black, whitePoint = m.white, points = renderers, levelsPoints = levels });
+	}
+
+	CLelelItem Item(string name, float x, Transform page)
+	{
+		var button = Host.Button("level_" + name, ActionType.ATNone, x, 0, page, new { levelButton = true });
+		var go = button.gameObject;
+		var score = Host.Numbers("score", go.transform);
+		return Host.Add<CLelelItem>(go, new
+		{
+			levelName = name, levelNumber = Host.Numbers("number", go.transform, 2), scoreNumber = score,
+			heart = Host.Add<SpriteRenderer>(Host.Obj("heart", 0, 0, go.transform)),
+			allCups = Currency("cups", go.transform, CurrencyShowOption.CSOInactive),
+			highScore = Currency("best", go.transform, CurrencyShowOption.CSOActive),
+			locked = Host.Add<SpriteRenderer>(Host.Obj("lock", 0, 0, go.transform)),
+			toDisable = new[] { score.gameObject },
+		});
+	}
+
+	GameObject Levels(string name, params string[] firstPage)
+	{
+		var levels = Host.Obj(name, 0, 5);
+		var pages = Enumerable.Range(0, 4).Select(i => Host.Obj(name + "_page" + i, 0, 0, levels.transform)).ToArray();
+		items = items.Concat(firstPage.Select((n, i) => Item(n, -6 + 3 * i, pages[0].transform))).ToArray();
+		return levels;
+	}
+
+	public static void Build()
+	{
+		var m = Last = new MenuScene { items = new CLelelItem[0] };
+		var camera = Host.Obj("Main Camera", tag: "MainCamera");
+		Host.Add<Camera>(camera);
+		Host.Add<SCMenuCamera>(camera);
+		Host.Add<CRequestCurrencyType>(Host.Obj("CurrencyRequest"));
+
+		m.play = Host.Button("play", ActionType.ATPlayPressed, 0, -5);
+		m.settings = Host.Button("settings", ActionType.ATSettings, -6, -8);
+		m.rate = Host.Button("rate", ActionType.ATRateButton, 6, -8);
+		m.moreGames = Host.Button("moreGames", ActionType.ATMoreGamesButton, -6, -2);
+		m.back = Host.Button("back", ActionType.ATBackPressed, -8, 9);
+		m.shopButton = Host.Button("shop", ActionType.ATShopPressed, 8, 9);
+		m.totalScore = Host.Obj("totalScore", 0, 9);
+		Host.Add<Animator>(m.totalScore);
+		m.total = Host.Numbers("numbers", m.totalScore.transform, 6);
+		Host.Add<SCTotalScore>(m.totalScore, new { numbers = m.total });
+
+		m.levelPacks = Host.Obj("levelPacks", 0, 5);
+		m.pack1 = Host.Button("pack1", ActionType.ATLevelPack1, 0, 0, m.levelPacks.transform);
+		m.pack2 = Host.Button("pack2", ActionType.ATLevelPack2, 0, 0, m.levelPacks.transform);
+		m.pack3 = Host.Button("pack3", ActionType.ATLevelPack3, 0, 0, m.levelPacks.transform);
+		m.pack2Lock = Host.Add<SpriteRenderer>(Host.Obj("lock", 0, 0, m.pack2.transform));
+		m.pack3Lock = Host.Add<SpriteRenderer>(Host.Obj("lock", 0, 0, m.pack3.transform));
+		m.packPoints = Points("lpPoints", false, 3, m);
+		m.pagePoints = Points("levelPoints", true, 4, m);
+		var lp1 = m.Levels("lp_1_levels", "01_01", "01_02", "01_03");
+		m.page1Items = lp1.transform.GetChild(0).gameObject;
+		var lp2 = m.Levels("lp_2_levels", "02_01", "02_02");
+		var lp3 = m.Levels("lp_3_levels");
+		GameObject Page(GameObject levels, int i) => levels.transform.GetChild(i).gameObject;
+
+		m.BuildShop();
+		m.BuildSettings();
+		m.controller = Host.Add<SCMenuController>(Host.Obj("!!!MenuController"), new
+		{
+			backButton = m.back.gameObject, shopButton = m.shopButton.gameObject, playButton = m.play.gameObject,
+			moreGames = m.moreGames.gameObject, settings = m.settings.gameObject, rate = m.rate.gameObject,
+			levelPack1 = m.pack1.gameObject, levelPack2 = m.pack2.gameObject, levelPack3 = m.pack3.gameObject, levelPacks = m.levelPacks,
+			lp_1_levels = lp1, lp_1_l_00_06 = Page(lp1, 0), lp_1_l_07_12 = Page(lp1, 1), lp_1_l_13_18 = Page(lp1, 2), lp_1_l_19_24 = Page(lp1, 3),
+			lp_2_levels = lp2, lp_2_l_00_06 = Page(lp2, 0), lp_2_l_07_12 = Page(lp2, 1), lp_2_l_13_18 = Page(lp2, 2), lp_2_l_19_24 = Page(lp2, 3),
+			lp_3_levels = lp3, lp_3_l_00_06 = Page(lp3, 0), lp_3_l_07_12 = Page(lp3, 1), lp_3_l_13_18 = Page(lp3, 2), lp_3_l_19_24 = Page(lp3, 3),
+			lpPoints = m.packPoints.gameObject, levelPoints = m.pagePoints.gameObject, shop = m.shop, totalScore = m.totalScore,
+			greenButton = m.green, blueButton = m.blue, yValue = 5f, speed = 20f, shiftSpeed = 60f,
+			levelPack2Lock = m.pack2Lock, levelPack3Lock = m.pack3Lock,
+		});
+	}
+
+	void BuildShop()
+	{
+		shop = Host.Obj("shopRoot", 0, 5);
+		var t = shop.transform;
+		characters = Host.Obj("characters", 0, 0, t);
+		powerups = Host.Obj("powerups", 0, 0, t);
+		carrotPacks = Host.Obj("carrotPacks", 0, 0, t);
+		carrots = Host.Obj("carrots", 0, 0, carrotPacks.transform);
+		characterTab = Host.Button("characterTab", ActionType.ATCharacterTab, -6, 4, t);
+		powerupsTab = Host.Button("powerupsTab", ActionType.ATPowerupsTab, 0, 4, t);
+		carrotsTab = Host.Button("carrotsTab", ActionType.ATGetCarrotsTab, 6, 4, t);
+		SpriteRenderer Renderer(string name) => Host.Add<SpriteRenderer>(Host.Obj(name, 0, 0, characters.transform));
+		SCMenuButton Character(string name, ActionType action, float x, float y) => Host.Button(name, action, x, y, characters.transform);
+		rabbitButton = Renderer("rabbitButton"); girlButton = Renderer("girlButton");
+		dogButton = Renderer("dogButton"); grannyButton = Renderer("grannyButton");
+		rabbitSelect = Character("rabbitSelect", ActionType.ATSelectRabbit, -6, 0); rabbitBuy = Character("rabbitBuy", ActionType.ATBuyRabbit, -6, -2);
+		girlSelect = Character("girlSelect", ActionType.ATSelectGirl, -2, 0); girlBuy = Character("girlBuy", ActionType.ATBuyGigl, -2, -2);
+		grannySelect = Character("grannySelect", ActionType.ATSelectGranny, 2, 0); grannyBuy = Character("grannyBuy", ActionType.ATBuyGranny, 2, -2);
+		dogSelect = Character("dogSelect", ActionType.ATSelectDog, 6, 0); dogBuy = Character("dogBuy", ActionType.ATBuyDog, 6, -2);
+		buyStar = Host.Button("buyStar", ActionType.ATBuyStar, -6, 0, powerups.transform);
+		buyPortal = Host.Button("buyPortal", ActionType.ATBuyPortal, -2, 0, powerups.transform);
+		buyMagnet = Host.Button("buyMagnet", ActionType.ATBuyMagnet, 2, 0, powerups.transform);
+		buyBottle = Host.Button("buyBottle", ActionType.ATBuyBottle, 6, 0, powerups.transform);
+		magnets = Host.Add<CPowerUp>(buyMagnet.gameObject, new { type = PowerUpType.PUTMagnet, numbers = Host.Numbers("count", buyMagnet.transform, 2) });
+		stars = Host.Add<CStar>(buyStar.gameObject, new { _numbers = Host.Numbers("count", buyStar.transform, 2) });
+		buy3000 = Host.Button("buy3000", ActionType.ATBuy3000, -2, 0, carrots.transform);
+		shopController = Host.Add<SCShopController>(shop, new
+		{
+			selectButtonSprite = select, selectedButtonSprite = selected, selectLettersSprite = select, selectedLettersSprite = selected,
+			rabbitButton, girlButton, dogButton, grannyButton,
+			rabbitButtonLetters = Renderer("rabbitLetters"), girlButtonLetters = Renderer("girlLetters"),
+			dogButtonLetters = Renderer("dogLetters"), grannyButtonLetters = Renderer("grannyLetters"),
+			girlSelectButton = girlSelect.gameObject, girlBuyButton = girlBuy.gameObject, grannySelectButton = grannySelect.gameObject,
+			grannyBuyButton = grannyBuy.gameObject, dogSelectButton = dogSelect.gameObject, dogBuyButton = dogBuy.gameObject,
+			rabbitSelectButton = rabbitSelect.gameObject, rabbitBuyButton = rabbitBuy.gameObject,
+			characterTab = characters, powerupsTab = powerups, getCarrotsTab = carrotPacks, carrots,
+		});
+	}
+
+	void BuildSettings()
+	{
+		var go = Host.Obj("settingsPanel", -6, -6);
+		SpriteRenderer Renderer(string name, GameObject parent) => Host.Add<SpriteRenderer>(Host.Obj(name, 0, 0, parent.transform));
+		music = Host.Button("music", ActionType.ATMusic, -8, -6, go.transform);
+		effects = Host.Button("effects", ActionType.ATSoundEffects, -4, -6, go.transform);
+		help = Host.Button("help", ActionType.ATShowHelp, -8, -3, go.transform);
+		var bg = Host.Obj("bg", 0, 0, go.transform);
+		var display = Host.Obj("helpDisplay", 0, 0, go.transform);
+		hideHelp = Host.Button("hideHelp", ActionType.ATHideHelp, 4, -3, display.transform);
+		panel = Host.Add<SCSettings>(go, new
+		{
+			music_object = music.gameObject, sound_effects_object = effects.gameObject, help_object = help.gameObject, bg_object = bg,
+			music_on = Renderer("on", music.gameObject), music_off = Renderer("off", music.gameObject),
+			sound_effects_on = Renderer("on", effects.gameObject), sound_effects_off = Renderer("off", effects.gameObject),
+			help = Renderer("sprite", help.gameObject), bg = Renderer("sprite", bg), bg_sprite = Host.Blank(), help_display = display,
+		});
+	}
+}
