@@ -14,15 +14,7 @@ public class MenuScene
 	public SCSpriteNumbers total;
 	public CLelelItem[] items;
 	public readonly Sprite green = Host.Blank(), blue = Host.Blank(), white = Host.Blank(), black = Host.Blank();
-	// shop
-	public SCShopController shopController;
-	public SpriteRenderer rabbitButton, girlButton, dogButton, grannyButton;
-	public SCMenuButton girlSelect, girlBuy, dogSelect, dogBuy, grannySelect, grannyBuy, rabbitSelect, rabbitBuy;
-	public SCMenuButton characterTab, powerupsTab, carrotsTab, buyStar, buyPortal, buyMagnet, buyBottle, buy3000;
-	public GameObject characters, powerups, carrotPacks, carrots;
-	public readonly Sprite selected = Host.Blank(), select = Host.Blank();
-	public CPowerUp magnets;
-	public CStar stars;
+	public ShopParts shopParts;
 	// settings
 	public SCSettings panel;
 	public SCMenuButton music, effects, help, hideHelp;
@@ -97,7 +89,8 @@ public class MenuScene
 		var lp3 = m.Levels("lp_3_levels");
 		GameObject Page(GameObject levels, int i) => levels.transform.GetChild(i).gameObject;
 
-		m.BuildShop();
+		m.shop = Host.Obj("shopRoot", 0, 5);
+		m.shopParts = ShopParts.Build<SCShopController>(m.shop);
 		m.BuildSettings();
 		m.controller = Host.Add<SCMenuController>(Host.Obj("!!!MenuController"), new
 		{
@@ -110,45 +103,6 @@ public class MenuScene
 			lpPoints = m.packPoints.gameObject, levelPoints = m.pagePoints.gameObject, shop = m.shop, totalScore = m.totalScore,
 			greenButton = m.green, blueButton = m.blue, yValue = 5f, speed = 20f, shiftSpeed = 60f,
 			levelPack2Lock = m.pack2Lock, levelPack3Lock = m.pack3Lock,
-		});
-	}
-
-	void BuildShop()
-	{
-		shop = Host.Obj("shopRoot", 0, 5);
-		var t = shop.transform;
-		characters = Host.Obj("characters", 0, 0, t);
-		powerups = Host.Obj("powerups", 0, 0, t);
-		carrotPacks = Host.Obj("carrotPacks", 0, 0, t);
-		carrots = Host.Obj("carrots", 0, 0, carrotPacks.transform);
-		characterTab = Host.Button("characterTab", ActionType.ATCharacterTab, -6, 4, t);
-		powerupsTab = Host.Button("powerupsTab", ActionType.ATPowerupsTab, 0, 4, t);
-		carrotsTab = Host.Button("carrotsTab", ActionType.ATGetCarrotsTab, 6, 4, t);
-		SpriteRenderer Renderer(string name) => Host.Add<SpriteRenderer>(Host.Obj(name, 0, 0, characters.transform));
-		SCMenuButton Character(string name, ActionType action, float x, float y) => Host.Button(name, action, x, y, characters.transform);
-		rabbitButton = Renderer("rabbitButton"); girlButton = Renderer("girlButton");
-		dogButton = Renderer("dogButton"); grannyButton = Renderer("grannyButton");
-		rabbitSelect = Character("rabbitSelect", ActionType.ATSelectRabbit, -6, 0); rabbitBuy = Character("rabbitBuy", ActionType.ATBuyRabbit, -6, -2);
-		girlSelect = Character("girlSelect", ActionType.ATSelectGirl, -2, 0); girlBuy = Character("girlBuy", ActionType.ATBuyGigl, -2, -2);
-		grannySelect = Character("grannySelect", ActionType.ATSelectGranny, 2, 0); grannyBuy = Character("grannyBuy", ActionType.ATBuyGranny, 2, -2);
-		dogSelect = Character("dogSelect", ActionType.ATSelectDog, 6, 0); dogBuy = Character("dogBuy", ActionType.ATBuyDog, 6, -2);
-		buyStar = Host.Button("buyStar", ActionType.ATBuyStar, -6, 0, powerups.transform);
-		buyPortal = Host.Button("buyPortal", ActionType.ATBuyPortal, -2, 0, powerups.transform);
-		buyMagnet = Host.Button("buyMagnet", ActionType.ATBuyMagnet, 2, 0, powerups.transform);
-		buyBottle = Host.Button("buyBottle", ActionType.ATBuyBottle, 6, 0, powerups.transform);
-		magnets = Host.Add<CPowerUp>(buyMagnet.gameObject, new { type = PowerUpType.PUTMagnet, numbers = Host.Numbers("count", buyMagnet.transform, 2) });
-		stars = Host.Add<CStar>(buyStar.gameObject, new { _numbers = Host.Numbers("count", buyStar.transform, 2) });
-		buy3000 = Host.Button("buy3000", ActionType.ATBuy3000, -2, 0, carrots.transform);
-		shopController = Host.Add<SCShopController>(shop, new
-		{
-			selectButtonSprite = select, selectedButtonSprite = selected, selectLettersSprite = select, selectedLettersSprite = selected,
-			rabbitButton, girlButton, dogButton, grannyButton,
-			rabbitButtonLetters = Renderer("rabbitLetters"), girlButtonLetters = Renderer("girlLetters"),
-			dogButtonLetters = Renderer("dogLetters"), grannyButtonLetters = Renderer("grannyLetters"),
-			girlSelectButton = girlSelect.gameObject, girlBuyButton = girlBuy.gameObject, grannySelectButton = grannySelect.gameObject,
-			grannyBuyButton = grannyBuy.gameObject, dogSelectButton = dogSelect.gameObject, dogBuyButton = dogBuy.gameObject,
-			rabbitSelectButton = rabbitSelect.gameObject, rabbitBuyButton = rabbitBuy.gameObject,
-			characterTab = characters, powerupsTab = powerups, getCarrotsTab = carrotPacks, carrots,
 		});
 	}
 
