@@ -334,12 +334,13 @@ public class CPlayer : MonoBehaviour {
 		_rigidBody.isKinematic = true;
 		_animator.SetBool("isKinematic", true);
 		yield return new WaitForEndOfFrame();
-		Reset();
 		// Waits until the current animation is 98% played before announcing the portal.
 		while (_animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.98f) {
 			yield return null;
 		}
 		Events.instance.Raise(new EVTMenu(ActionType.ATPortalProceed));
+		// Reset stops every coroutine of this component, this one too, so it comes last.
+		Reset();
 		yield return new WaitForEndOfFrame();
 		yield break;
 	}

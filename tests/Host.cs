@@ -124,7 +124,7 @@ public static class Host
 		Engine.Step();
 	}
 
-	/// <summary>A touch that began and stays for two frames, for buttons that poll the screen.</summary>
+	/// <summary>A touch that begins over two frames, so that a button polling the screen sees it.</summary>
 	public static void Press(Component target)
 	{
 		Touch(target.transform.position, TouchPhase.Began, 2);

@@ -22,8 +22,8 @@ public class MenuScene
 	public static ACCurrencyContainer[] Looks() => new[] { new ACCurrencyContainer
 		{ type = CurrencyType.CTCarrot, goldInstance = Host.Blank(), activeInstance = Host.Blank(), inactiveInstance = Host.Blank() } };
 
-	public static CCurrency Currency(string name, Transform parent, CurrencyShowOption showAs, float x = 0, float y = 0) =>
-		Host.Add<CCurrency>(Host.Obj(name, x, y, parent), new { currency = Looks(), showAs });
+	public static CCurrency Currency(string name, Transform parent, CurrencyShowOption showAs, float x = 0, float y = 0, ACCurrencyContainer[] looks = null) =>
+		Host.Add<CCurrency>(Host.Obj(name, x, y, parent), new { currency = looks ?? Looks(), showAs });
 
 	static CPoints Points(string name, bool levels, int count, MenuScene m)
 	{

@@ -214,20 +214,23 @@ namespace UnityEngine
 		/// <summary>Hits sorted by distance; a ray starting inside a circle hits at its start.</summary>
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance)
 		{
-			Vector3 d = ((Vector3)direction).normalized;
+			double length = Math.Sqrt(direction.x * direction.x + direction.y * direction.y);
+			double dx = direction.x / length, dy = direction.y / length;
 			var hits = new System.Collections.Generic.List<RaycastHit2D>();
 			foreach (var c in Circles())
 			{
-				Vector3 m = (Vector3)origin - (Vector3)(Vector2)c.transform.position;
-				float b = Vector3.Dot(m, d), inside = Vector3.Dot(m, m) - c.radius * c.radius;
-				float t;
+				Vector3 centre = c.transform.position;
+				double mx = (double)origin.x - centre.x, my = (double)origin.y - centre.y;
+				double b = mx * dx + my * dy, inside = mx * mx + my * my - (double)c.radius * c.radius;
+				double t;
 				if (inside <= 0) t = 0;
 				else if (b > 0 || b * b - inside < 0) continue;
-				else t = -b - (float)Math.Sqrt(b * b - inside);
+				else t = -b - Math.Sqrt(b * b - inside);
 				if (t > distance) continue;
-				Vector3 point = (Vector3)origin + d * t;
-				Vector3 normal = inside <= 0 ? -d : (point - (Vector3)(Vector2)c.transform.position).normalized;
-				hits.Add(new RaycastHit2D { collider = c, point = point, normal = normal, distance = t });
+				double px = origin.x + dx * t, py = origin.y + dy * t;
+				Vector2 normal = inside <= 0 ? new Vector2((float)-dx, (float)-dy)
+					: new Vector2((float)((px - centre.x) / c.radius), (float)((py - centre.y) / c.radius));
+				hits.Add(new RaycastHit2D { collider = c, point = new Vector2((float)px, (float)py), normal = normal, distance = (float)t });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
