@@ -21,7 +21,7 @@ public class CRestartFromCheckpoint : MonoBehaviour
             {
                 if (objs[j].gameObject.Equals(this.gameObject))
                 {
-                    Events.instance.Raise(new EVTStartFromCheckpoint());
+                    Events.instance.Raise(new EVTMenu(ActionType.ATStartFromCheckpoint));
                     // Returns after the first hit so one poll raises the event only once.
                     return;
                 }

@@ -5,9 +5,11 @@ using Xunit;
 
 public class LevelTests
 {
-	static MLevel Start(params string[] levels)
+	static MLevel Start(params string[] levels) => Start(null, levels);
+	static MLevel Start(string savedIn, params string[] levels)
 	{
 		Host.Fresh();
+		if (savedIn != null) System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", savedIn);
 		LevelScene.writeTraectories = false;
 		var level = Host.StartGame();
 		LevelScene.AddScenes(levels.Length == 0 ? new[] { "01_01" } : levels);
@@ -216,5 +218,26 @@ public class LevelTests
 		Host.Press(l.portalButton);
 		Engine.Run(1.5f);
 		Assert.Equal((new Vector3(22, 0.05f), 0), (LevelScene.Player.transform.position, pack.portalsCount));
+	}
+
+	[Fact]
+	public void ContinuingFromTheCheckpointCostsAStarAndNeedsOne()
+	{
+		Start();
+		var saved = Host.Saved;
+		saved.starsCount = 1;
+		saved.Save(Host.SavePath);
+		Start(Application.persistentDataPath);
+		var l = LevelScene.Play();
+		for (int life = 0; life < 3; life++) { l.Run(); l.Die(); }
+		Host.Press(LevelScene.restartFromCheckpoint);
+		Engine.Run(3);
+		Assert.Equal(("3", 0), (l.livesHud.text, Host.Saved.starsCount));
+
+		for (int life = 0; life < 3; life++) { l.Run(); l.Die(); }
+		Host.Press(LevelScene.restartFromCheckpoint);
+		Engine.Run(3);
+		Assert.Equal("1", l.livesHud.text);
+		Assert.True(LevelScene.restartFromCheckpoint);
 	}
 }
