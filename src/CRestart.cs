@@ -25,7 +25,7 @@ public class CRestart : MonoBehaviour
                 {
                     // The loop does not return, so one tap may request the reload more than once
                     // before the scene changes.
-                    Application.LoadLevel(Application.loadedLevelName);
+                    Events.instance.Raise(new EVTMenu(ActionType.ATRestartLevel));
                 }
             }
         }

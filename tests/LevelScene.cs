@@ -17,6 +17,8 @@ public class LevelScene
 	public CShout shout;
 	public CFlyUP pad;
 	public CBackground background;
+	public CPowerUp magnets;
+	public CPauseButton pauseButton;
 	public readonly Sprite emptyStar = Host.Blank(), shineStar = Host.Blank();
 	public static GameObject[] characters;
 	public static ACCurrencyContainer[] looks;
@@ -114,6 +116,10 @@ public class LevelScene
 		l.magnetButton = HudButton("magnet", ActionType.TACheckMagnetCount, -8, 4, cam);
 		l.bottleButton = HudButton("bottle", ActionType.ATCheckBottleCount, -6, 4, cam);
 		l.portalButton = HudButton("portal", ActionType.ATCheckPortalCount, -4, 4, cam);
+		l.magnets = Host.Add<CPowerUp>(l.magnetButton.gameObject, new { type = PowerUpType.PUTMagnet, numbers = Host.Numbers("count", l.magnetButton.transform, 2) });
+		l.pauseButton = Host.Add<CPauseButton>(Trigger("pauseButton", 0, 0, 0.5f), new { levelName = "pause_menu", additive = true });
+		l.pauseButton.transform.parent = cam;
+		l.pauseButton.transform.localPosition = new Vector3(6, 4);
 		l.marker = Host.Add<CPlayerMarker>(Host.Obj("marker", 0, 0.05f), new
 		{
 			rabbitPrefab = characters[0], girlPrefab = characters[1], grannyPrefab = characters[2], dogPrefab = characters[3], writeTraectories,
@@ -141,6 +147,7 @@ public class LevelScene
 		l.log = Host.Obj("log", 55, 3);
 		Host.Add<Animator>(l.log);
 		Host.Add<CReset>(l.log);
+		Host.Add<SCPauseAnimation>(l.log);
 		l.rail = Host.Obj("rail", 60, -5, tag: "RailsCollider");
 		Host.Add<CircleCollider2D>(l.rail, new { radius = 5f });
 		l.finish = Trigger("finish", 70, 0.5f, 0.5f);

@@ -7,13 +7,14 @@ using Xunit;
 
 public class ShopTests
 {
-	static ShopParts overlay;
+	public static ShopParts overlay;
+	public static SCMenuButton overlayBack;
 
-	static void ShopOverlay()
+	public static void ShopOverlay()
 	{
 		var root = Host.Obj("!!!ShopAdditiveRoot", 0, 0);
 		overlay = ShopParts.Build<SCAdditiveShopController>(root);
-		Host.Button("backAdditive", ActionType.ATBackAdditive, 8, 8, root.transform);
+		overlayBack = Host.Button("backAdditive", ActionType.ATBackAdditive, 8, 8, root.transform);
 	}
 
 	static MenuScene OpenShop()

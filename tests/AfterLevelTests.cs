@@ -1,0 +1,114 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class AfterLevelTests
+{
+	static Level Saved(string name) => Host.Saved.levels.Single(l => l.name == name);
+
+	[Fact]
+	public void LevelCompletionKeepsTheBestScoreAndOnlyEverSetsItsFlags()
+	{
+		Host.Fresh();
+		Host.StartGame(("01_03", Scenes.CameraOnly));
+		Scenes.Load("01_03");
+		Events.instance.Raise(new EVTLevelComplete(100, false, true, true));
+		var level = Saved("01_03");
+		Assert.Equal((100, false, true, true), (level.score, level.allCups, level.moSlams, level.completed));
+		Events.instance.Raise(new EVTLevelComplete(50, true, false, true));
+		Events.instance.Raise(new EVTLevelComplete(500, true, true));
+		level = Saved("01_03");
+		Assert.Equal((100, true, true, true), (level.score, level.allCups, level.moSlams, level.completed));
+		Assert.False(Saved("01_02").completed);
+	}
+
+	[Fact]
+	public void NextLevelFollowsOnlyACompletedLevelAndRestartReloadsIt()
+	{
+		Host.Fresh();
+		Host.StartGame(("01_24", Scenes.CameraOnly), ("02_01", Scenes.CameraOnly), ("03_24", Scenes.CameraOnly));
+		LevelScene.AddScenes("01_01", "01_02");
+		var l = LevelScene.Play();
+		Events.instance.Raise(new EVTLoadLevel("win_menu", true));
+		Engine.Run(0.5f);
+		Host.Tap(LevelScene.next);
+		Engine.Run(3.5f);
+		Assert.Equal("01_01", Application.loadedLevelName);
+
+		Host.Tap(LevelScene.restart);
+		Engine.Run(3.5f);
+		Assert.NotSame(l, LevelScene.Last);
+		Assert.NotNull(LevelScene.Player);
+		Events.instance.Raise(new EVTLoadLevel("win_menu", true));
+		Engine.Run(0.5f);
+		l = LevelScene.Last;
+		Host.Press(LevelScene.restartButton);
+		Engine.Run(3.5f);
+		Assert.NotSame(l, LevelScene.Last);
+		Assert.NotNull(LevelScene.Player);
+
+		Events.instance.Raise(new EVTLevelComplete(10, false, false, true));
+		Events.instance.Raise(new EVTLoadLevel("win_menu", true));
+		Engine.Run(0.5f);
+		Host.Tap(LevelScene.next);
+		Engine.Run(3.5f);
+		Assert.Equal("01_02", Application.loadedLevelName);
+		foreach (var (from, to) in new[] { ("01_24", "02_01"), ("03_24", "00_00") })
+		{
+			Scenes.Load(from);
+			Events.instance.Raise(new EVTLevelComplete(10, false, false, true));
+			Host.Raise(ActionType.ATNextLevel);
+			Engine.Run(3.5f);
+			Assert.Equal(to, Application.loadedLevelName);
+		}
+	}
+
+	[Fact]
+	public void AfterALevelTheMenuReturnsToThePageLeftAndTheShopOverlayRestoresTheScreen()
+	{
+		Host.Fresh();
+		Host.StartGame(("00_00", MenuScene.Build), ("shop_additive", ShopTests.ShopOverlay));
+		LevelScene.AddScenes("01_01");
+		var m = MenuScene.Last;
+		Host.Tap(m.play); Engine.Run(4);
+		Host.Tap(m.pack1); Engine.Run(1);
+		Host.Tap(m.items[0]); Engine.Run(5);
+		var l = LevelScene.Last;
+		Events.instance.Raise(new EVTLoadLevel("win_menu", true));
+		Engine.Run(0.5f);
+		Events.instance.Raise(new EVTSend(SendRequestType.SRTCarrotsTakenOnLevel, 0, 2000));
+
+		Host.Tap(LevelScene.win);
+		Engine.Run(1);
+		Assert.Equal("01_01", Application.loadedLevelName);
+		Assert.False(l.magnetButton.gameObject.activeSelf || LevelScene.score.gameObject.activeInHierarchy);
+		Host.Tap(ShopTests.overlay.powerupsTab);
+		Host.Tap(ShopTests.overlay.buyMagnet);
+		var hudCount = (SCSpriteNumbers)Host.Get(l.magnets, "numbers");
+		Assert.Equal(("07", 8), (hudCount.text, Host.Saved.magnetsCount));
+		Host.Tap(ShopTests.overlayBack);
+		Assert.Null(GameObject.Find("!!!ShopAdditiveRoot"));
+		Assert.True(l.magnetButton.gameObject.activeSelf && LevelScene.score.gameObject.activeInHierarchy);
+		Assert.Equal("08", hudCount.text);
+
+		Events.instance.Raise(new EVTLoadLevel("loose_menu", true));
+		Engine.Run(0.5f);
+		Host.Tap(LevelScene.shopButton);
+		Engine.Run(1);
+		Assert.False(LevelScene.continueButton.gameObject.activeSelf || l.pause.gameObject.activeSelf);
+		Host.Tap(ShopTests.overlayBack);
+		Assert.True(LevelScene.continueButton.gameObject.activeSelf && l.pause.gameObject.activeSelf);
+
+		Host.Press(LevelScene.toMenu);
+		Engine.Run(3.5f);
+		m = MenuScene.Last;
+		Assert.Equal("00_00", Application.loadedLevelName);
+		Assert.Equal((MenuState.MSLevels, 1, 1), (m.controller.currentState, m.controller.currentLevelPack, m.controller.currentLevelPage));
+		Assert.True(m.page1Items.activeInHierarchy);
+		Host.Tap(m.items[0]); Engine.Run(5);
+		Host.Raise(ActionType.ATLoadShop);
+		Engine.Run(3.5f);
+		Assert.Equal(MenuState.MSShop, MenuScene.Last.controller.currentState);
+		Assert.True(MenuScene.Last.shop.activeSelf);
+	}
+}
