@@ -111,4 +111,50 @@ public class AfterLevelTests
 		Assert.Equal(MenuState.MSShop, MenuScene.Last.controller.currentState);
 		Assert.True(MenuScene.Last.shop.activeSelf);
 	}
+
+	[Fact]
+	public void PauseFreezesTheLevelUntilResumed()
+	{
+		Host.Fresh();
+		var level = Host.StartGame();
+		LevelScene.AddScenes("01_01");
+		Scenes.Load("01_01");
+		var l = LevelScene.Last;
+		Host.Press(l.pause);
+		Host.Press(l.pauseButton);
+		Assert.False(LevelScene.resume);
+		Engine.Run(1.5f);
+
+		l.Run();
+		LevelScene.Touch(l.eye, move: false);
+		LevelScene.MoveTo(60, 0.02f);
+		Engine.Run(0.1f);
+		var slide = level.GetComponents<AudioSource>().Single(a => a.clip == level.slide);
+		Assert.True(slide.isPlaying);
+		Host.Press(l.pause);
+		Engine.Run(0.5f);
+		Assert.True(LevelScene.resume);
+		Assert.Equal((Vector2.zero, true, 0f), (LevelScene.Body.velocity, LevelScene.Body.isKinematic, LevelScene.Animator.speed));
+		Assert.Equal((0f, 0f, 0f), (l.pad.GetComponent<Animator>().speed, l.enemy.GetComponent<Animator>().speed, l.log.GetComponent<Animator>().speed));
+		Assert.False(slide.isPlaying);
+		float x = l.enemy.transform.position.x;
+		Engine.Run(0.5f);
+		Assert.Equal(x, l.enemy.transform.position.x);
+
+		Host.Tap(LevelScene.resume);
+		Assert.False(LevelScene.resume);
+		Assert.Equal((false, 1f), (LevelScene.Body.isKinematic, LevelScene.Animator.speed));
+		Assert.True(LevelScene.Body.velocity.x > 1);
+		Assert.True(l.enemy.transform.position.x < x);
+
+		Host.Press(l.pause);
+		Engine.Run(0.5f);
+		Host.Press(LevelScene.resumeButton);
+		Assert.False(LevelScene.resumeButton);
+		Assert.Equal(1f, l.log.GetComponent<Animator>().speed);
+		Host.Press(l.pauseButton);
+		Engine.Run(0.5f);
+		Assert.True(LevelScene.resumeButton);
+		Assert.Equal(0f, LevelScene.Animator.speed);
+	}
 }

@@ -135,7 +135,6 @@ public class LevelTests
 		l.Run();
 		l.Die();
 		Assert.Equal("1", l.livesHud.text);
-		Assert.NotNull(LevelScene.continueButton);
 		Assert.True(LevelScene.continueButton);
 		Assert.Equal("01_01", Application.loadedLevelName);
 
