@@ -152,8 +152,9 @@ public class LevelScene
 		Host.Add<CircleCollider2D>(l.rail, new { radius = 5f });
 		l.finish = Trigger("finish", 70, 0.5f, 0.5f);
 		Host.Add<CDie>(l.finish, new { howWeWillDie = DieType.Finish });
-		l.start = Host.Obj("forest_start_baner", 0, 2);
-		l.end = Host.Obj("forest_finish", 70, 2);
+		string world = new[] { "forest", "desert", "winter" }[int.Parse(Application.loadedLevelName.Substring(0, 2)) - 1];
+		l.start = Host.Obj(world + "_start_baner", 0, 2);
+		l.end = Host.Obj(world + "_finish", 70, 2);
 
 		var hud = Host.Obj("hud", 0, 5, cam);
 		l.carrotsHud = Host.Numbers("carrots", hud.transform, 3);

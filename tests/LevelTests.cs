@@ -5,8 +5,8 @@ using Xunit;
 
 public class LevelTests
 {
-	static MLevel Start(params string[] levels) => Start(null, levels);
-	static MLevel Start(string savedIn, params string[] levels)
+	static MLevel Start(params string[] levels) => StartSavedIn(null, levels);
+	static MLevel StartSavedIn(string savedIn, params string[] levels)
 	{
 		Host.Fresh();
 		if (savedIn != null) System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", savedIn);
@@ -59,6 +59,14 @@ public class LevelTests
 		LevelScene.MoveTo(62, 4);
 		Engine.Run(0.1f);
 		Assert.False(slide.isPlaying);
+	}
+
+	[Fact]
+	public void LivesDependOnTheLevelPack()
+	{
+		Start("02_03", "03_01");
+		Assert.Equal("5", LevelScene.Play("02_03").livesHud.text);
+		Assert.Equal("7", LevelScene.Play("03_01").livesHud.text);
 	}
 
 	[Fact]
@@ -226,7 +234,7 @@ public class LevelTests
 		var saved = Host.Saved;
 		saved.starsCount = 1;
 		saved.Save(Host.SavePath);
-		Start(Application.persistentDataPath);
+		StartSavedIn(Application.persistentDataPath);
 		var l = LevelScene.Play();
 		for (int life = 0; life < 3; life++) { l.Run(); l.Die(); }
 		Host.Press(LevelScene.restartFromCheckpoint);

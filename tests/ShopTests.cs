@@ -70,6 +70,9 @@ public class ShopTests
 		Tap(overlay.dogSelect);
 		Assert.Equal(overlay.selected, overlay.dogButton.sprite);
 		Assert.Equal(CharacterType.CTDog, Host.Saved.selectedCharacter);
+		LevelScene.AddScenes("01_01");
+		Scenes.Load("01_01");
+		Assert.Equal("dog(Clone)", LevelScene.Player.name);
 	}
 
 	[Fact]
