@@ -20,32 +20,24 @@ namespace Soomla.Store
 
 	public class PurchaseWithMarket : PurchaseType
 	{
-		public readonly string productId;
-		public readonly double price;
-		public PurchaseWithMarket(string productId, double price) { this.productId = productId; this.price = price; }
+		public PurchaseWithMarket(string productId, double price) { }
 	}
 
 	public class PurchasableVirtualItem
 	{
-		public readonly string ID, Name, Description;
-		public readonly PurchaseType PurchaseType;
-		protected PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType)
-		{
-			Name = name; Description = description; ID = itemId; PurchaseType = purchaseType;
-		}
+		public readonly string ID;
+		protected PurchasableVirtualItem(string itemId) { ID = itemId; }
 		public string ItemId => ID;
 	}
 
 	public class VirtualGood : PurchasableVirtualItem
 	{
-		protected VirtualGood(string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType) { }
+		protected VirtualGood(string itemId) : base(itemId) { }
 	}
 
 	public class SingleUseVG : VirtualGood
 	{
-		public SingleUseVG(string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType) { }
+		public SingleUseVG(string name, string description, string itemId, PurchaseType purchaseType) : base(itemId) { }
 	}
 
 	public class VirtualCurrency { }

@@ -67,7 +67,7 @@ public class AfterLevelTests
 	public void AfterALevelTheMenuReturnsToThePageLeftAndTheShopOverlayRestoresTheScreen()
 	{
 		Host.Fresh();
-		Host.StartGame(("00_00", MenuScene.Build), ("shop_additive", ShopTests.ShopOverlay));
+		Host.StartGame(("00_00", MenuScene.Build), ("shop_additive", ShopParts.Overlay));
 		LevelScene.AddScenes("01_01");
 		var m = MenuScene.Last;
 		Host.Tap(m.play); Engine.Run(4);
@@ -82,11 +82,11 @@ public class AfterLevelTests
 		Engine.Run(1);
 		Assert.Equal("01_01", Application.loadedLevelName);
 		Assert.False(l.magnetButton.gameObject.activeSelf || LevelScene.score.gameObject.activeInHierarchy);
-		Host.Tap(ShopTests.overlay.powerupsTab);
-		Host.Tap(ShopTests.overlay.buyMagnet);
+		Host.Tap(ShopParts.overlay.powerupsTab);
+		Host.Tap(ShopParts.overlay.buyMagnet);
 		var hudCount = (SCSpriteNumbers)Host.Get(l.magnets, "numbers");
 		Assert.Equal(("07", 8), (hudCount.text, Host.Saved.magnetsCount));
-		Host.Tap(ShopTests.overlayBack);
+		Host.Tap(ShopParts.overlayBack);
 		Assert.Null(GameObject.Find("!!!ShopAdditiveRoot"));
 		Assert.True(l.magnetButton.gameObject.activeSelf && LevelScene.score.gameObject.activeInHierarchy);
 		Assert.Equal("08", hudCount.text);
@@ -96,7 +96,7 @@ public class AfterLevelTests
 		Host.Tap(LevelScene.shopButton);
 		Engine.Run(1);
 		Assert.False(LevelScene.continueButton.gameObject.activeSelf || l.pause.gameObject.activeSelf);
-		Host.Tap(ShopTests.overlayBack);
+		Host.Tap(ShopParts.overlayBack);
 		Assert.True(LevelScene.continueButton.gameObject.activeSelf && l.pause.gameObject.activeSelf);
 
 		Host.Press(LevelScene.toMenu);

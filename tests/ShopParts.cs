@@ -12,6 +12,17 @@ public class ShopParts
 	public CPowerUp magnets;
 	public CStar stars;
 
+	public static ShopParts overlay;
+	public static SCMenuButton overlayBack;
+
+	/// <summary>The "shop_additive" overlay.</summary>
+	public static void Overlay()
+	{
+		var root = Host.Obj("!!!ShopAdditiveRoot", 0, 0);
+		overlay = Build<SCAdditiveShopController>(root);
+		overlayBack = Host.Button("backAdditive", ActionType.ATBackAdditive, 8, 8, root.transform);
+	}
+
 	public static ShopParts Build<T>(GameObject shop) where T : Component
 	{
 		var p = new ShopParts();

@@ -7,16 +7,6 @@ using Xunit;
 
 public class ShopTests
 {
-	public static ShopParts overlay;
-	public static SCMenuButton overlayBack;
-
-	public static void ShopOverlay()
-	{
-		var root = Host.Obj("!!!ShopAdditiveRoot", 0, 0);
-		overlay = ShopParts.Build<SCAdditiveShopController>(root);
-		overlayBack = Host.Button("backAdditive", ActionType.ATBackAdditive, 8, 8, root.transform);
-	}
-
 	static MenuScene OpenShop()
 	{
 		var m = MenuScene.Last;
@@ -33,7 +23,7 @@ public class ShopTests
 	public void ShopSellsAndSelectsCharactersForCarrots()
 	{
 		Host.Fresh();
-		var level = Host.StartGame(("00_00", MenuScene.Build), ("shop_additive", ShopOverlay));
+		var level = Host.StartGame(("00_00", MenuScene.Build), ("shop_additive", ShopParts.Overlay));
 		var s = OpenShop().shopParts;
 		Assert.Equal(s.selected, s.rabbitButton.sprite);
 		Assert.True(s.rabbitSelect.gameObject.activeSelf && !s.rabbitBuy.gameObject.activeSelf);
@@ -66,9 +56,9 @@ public class ShopTests
 
 		Host.Raise(ActionType.ATWinAdditive);
 		Engine.Run(1);
-		Assert.True(overlay.dogSelect.gameObject.activeSelf && overlay.grannyBuy.gameObject.activeSelf);
-		Tap(overlay.dogSelect);
-		Assert.Equal(overlay.selected, overlay.dogButton.sprite);
+		Assert.True(ShopParts.overlay.dogSelect.gameObject.activeSelf && ShopParts.overlay.grannyBuy.gameObject.activeSelf);
+		Tap(ShopParts.overlay.dogSelect);
+		Assert.Equal(ShopParts.overlay.selected, ShopParts.overlay.dogButton.sprite);
 		Assert.Equal(CharacterType.CTDog, Host.Saved.selectedCharacter);
 		LevelScene.AddScenes("01_01");
 		Scenes.Load("01_01");

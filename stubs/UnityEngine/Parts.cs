@@ -77,20 +77,17 @@ namespace UnityEngine
 
 	public class Texture2D : Object
 	{
-		public int width { get; }
-		public int height { get; }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public sealed class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
 		public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) =>
-			new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+			new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit };
 	}
 
 	public sealed class AudioClip : Object { }
@@ -172,7 +169,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) => parameters[name] = value;
 		public void SetFloat(string name, float value) => parameters[name] = value;
 		public void SetInteger(string name, int value) => parameters[name] = value;
-		public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is true;
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0) { state = stateName; time = normalizedTime; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state, normalizedTime = time };
 		/// <summary>Re-activation restarts the default (unnamed) state at 0.</summary>
