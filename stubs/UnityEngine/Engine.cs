@@ -36,7 +36,6 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 		internal static int frame;
 		static int stamp, building;
-		static Routine running;
 
 		// ---- the host's seam ----
 
@@ -69,7 +68,6 @@ namespace UnityEngine
 			foreach (var g in objects) g.destroyed = true;
 			objects.Clear(); pendingDestroys.Clear(); invokes.Clear(); routines.Clear(); scenes.Clear();
 			frame = stamp = building = 0;
-			running = null;
 			Input.current = new Touch[0];
 			Application.loadedLevelName = string.Empty;
 			Random.source = new System.Random(0);
@@ -237,11 +235,8 @@ namespace UnityEngine
 		static void Advance(Routine r)
 		{
 			bool more = false;
-			var outer = running;
-			running = r;
 			try { more = r.body.MoveNext(); }
 			catch (Exception e) { Console.WriteLine(e); }
-			finally { running = outer; }
 			if (!more || r.stopped || r.owner.destroyed) { routines.Remove(r); return; }
 			r.since = stamp;
 			r.due = 0;
