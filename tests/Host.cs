@@ -42,7 +42,6 @@ public static class Host
 
 	public static string SavePath => Path.Combine(Application.persistentDataPath, "xml", "levelsData.xml");
 	public static LevelPack Saved => LevelPack.Load(SavePath);
-	public static LevelPack Pack(MLevel level) => level.test;
 
 	public static GameObject Obj(string name, float x = 0, float y = 0, Transform parent = null, string tag = null)
 	{

@@ -1,5 +1,4 @@
 using System.Linq;
-using AdmobAdLib;
 using UnityEngine;
 using Xunit;
 
@@ -30,7 +29,6 @@ public class LevelTests
 		Assert.Null(GameObject.Find("!!!SplashScreen"));
 		Assert.Contains(level.GetComponents<AudioSource>(), a => a.isPlaying && a.clip == level.forestMusic);
 		Assert.Equal(player.transform.position.x + 6, l.camera.transform.position.x, 2);
-
 		Assert.DoesNotContain("Exception", printed);
 
 		l.Run();
@@ -185,7 +183,7 @@ public class LevelTests
 		var level = Start();
 		var l = LevelScene.Play();
 		l.Run();
-		var pack = Host.Pack(level);
+		var pack = level.test;
 		Host.Press(l.magnetButton);
 		var magnet = GameObject.Find("magnet_effect");
 		Assert.Equal(("MagnetEffect", 6f), (magnet.tag, magnet.GetComponent<CircleCollider2D>().radius));

@@ -27,15 +27,16 @@ public class StartTests
 	public void SecondStartReadsBackWhatTheFirstSaved()
 	{
 		Host.Fresh();
-		var first = Host.StartGame();
-		Host.Pack(first).totalScore = 1234;
-		Host.Pack(first).levels[4].completed = true;
-		Host.Pack(first).Save(Host.SavePath);
+		Host.StartGame();
+		var first = Host.Saved;
+		first.totalScore = 1234;
+		first.levels[4].completed = true;
+		first.Save(Host.SavePath);
 
 		string path = Application.persistentDataPath;
 		Host.Fresh();
 		System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", path);
-		var second = Host.Pack(Host.StartGame());
+		var second = Host.StartGame().test;
 		Assert.Equal(1234, second.totalScore);
 		Assert.True(second.levels[4].completed);
 		Assert.Equal(3, second.starsCount);
@@ -46,7 +47,7 @@ public class StartTests
 	{
 		Host.Fresh();
 		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "xml"));
-		var saved = Host.Pack(Host.StartGame());
+		var saved = Host.StartGame().test;
 		Assert.Equal((10, 10, 10, 10), (saved.starsCount, saved.bottlesCount, saved.portalsCount, saved.magnetsCount));
 		Assert.Equal(72, saved.levels.Length);
 	}
