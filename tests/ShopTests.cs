@@ -69,8 +69,9 @@ public class ShopTests
 	public void PowerUpsCostCarrotsUpToNinetyAndShowTheirCounts()
 	{
 		Host.Fresh();
-		Host.StartGame(level => level.unlockAllLevels = true, ("00_00", MenuScene.Build));
+		Host.StartGame(("00_00", MenuScene.Build));
 		var s = OpenShop().shopParts;
+		Earn(50000);
 		Tap(s.powerupsTab);
 		Assert.Equal(("07", "03"), (s.magnets.GetComponentsInChildren<SCSpriteNumbers>()[0].text, s.stars.GetComponentsInChildren<SCSpriteNumbers>()[0].text));
 		Tap(s.buyStar);
