@@ -15,6 +15,7 @@ public static class Host
 	public static string Fresh()
 	{
 		Engine.Clear();
+		LevelScene.writeTraectories = false;
 		typeof(Events).GetField("instanceInternal", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		string path = Path.Combine(Path.GetTempPath(), "runner-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", path);

@@ -9,7 +9,6 @@ public class LevelTests
 	{
 		Host.Fresh();
 		if (savedIn != null) System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", savedIn);
-		LevelScene.writeTraectories = false;
 		var level = Host.StartGame();
 		LevelScene.AddScenes(levels.Length == 0 ? new[] { "01_01" } : levels);
 		return level;

@@ -90,7 +90,6 @@ public class WidgetTests
 			body.velocity = Vector2.zero;
 			Engine.Run(0.1f);
 		}
-		LevelScene.writeTraectories = false;
 		Scenes.Load("00_00");
 		string file = Path.Combine(Application.persistentDataPath, "xml", "traectories.xml");
 		var saved = Traectories.Load(file).traectories;
