@@ -45,12 +45,15 @@ public static class Program
 	{
 		Engine.AddScene("start", () =>
 			new GameObject("ManagersPlacer").AddComponent<SCManagersPlacer>().objectsToPlace = new[] { Managers() });
-		Engine.AddScene("00_00", () =>
-		{
-			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-			camera.AddComponent<Camera>();
-			camera.AddComponent<SCMenuCamera>();
-		});
+		Engine.AddScene("00_00", CameraScene);
+	}
+
+	/// <summary>A scene holding only its camera, tagged MainCamera.</summary>
+	public static void CameraScene()
+	{
+		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		camera.AddComponent<SCMenuCamera>();
 	}
 
 	public static void Main()

@@ -10,7 +10,7 @@ public class AfterLevelTests
 	public void LevelCompletionKeepsTheBestScoreAndOnlyEverSetsItsFlags()
 	{
 		Host.Fresh();
-		Host.StartGame(("01_03", Scenes.CameraOnly));
+		Host.StartGame(("01_03", Program.CameraScene));
 		Scenes.Load("01_03");
 		Events.instance.Raise(new EVTLevelComplete(100, false, true, true));
 		var level = Saved("01_03");
@@ -26,7 +26,7 @@ public class AfterLevelTests
 	public void NextLevelFollowsOnlyACompletedLevelAndRestartReloadsIt()
 	{
 		Host.Fresh();
-		Host.StartGame(("01_24", Scenes.CameraOnly), ("02_01", Scenes.CameraOnly), ("03_24", Scenes.CameraOnly));
+		Host.StartGame(("01_24", Program.CameraScene), ("02_01", Program.CameraScene), ("03_24", Program.CameraScene));
 		LevelScene.AddScenes("01_01", "01_02");
 		var l = LevelScene.Play();
 		Events.instance.Raise(new EVTLoadLevel("win_menu", true));

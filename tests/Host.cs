@@ -96,8 +96,6 @@ public static class Host
 	public static SCSpriteNumbers Numbers(string name, Transform parent, int length = 3) =>
 		Add<SCSpriteNumbers>(Obj(name, 0, 0, parent), new { length, numbers = Enumerable.Range(0, 10).Select(i => Program.Blank(40 + i, 60)).ToArray() });
 
-	public static Sprite Blank() => Program.Blank();
-
 	public static Vector2 Screen(Vector3 world)
 	{
 		var camera = Camera.main;
@@ -156,14 +154,6 @@ public static class Host
 
 public static class Scenes
 {
-	/// <summary>A scene holding only a camera tagged MainCamera.</summary>
-	public static void CameraOnly()
-	{
-		var camera = Host.Obj("Main Camera", tag: "MainCamera");
-		Host.Add<Camera>(camera);
-		Host.Add<SCMenuCamera>(camera);
-	}
-
 	/// <summary>Loads a scene through MLevel, as the game does, and lets the load finish.</summary>
 	public static void Load(string name)
 	{

@@ -19,7 +19,7 @@ public class LevelScene
 	public CBackground background;
 	public CPowerUp magnets;
 	public CPauseButton pauseButton;
-	public readonly Sprite emptyStar = Host.Blank(), shineStar = Host.Blank();
+	public readonly Sprite emptyStar = Program.Blank(), shineStar = Program.Blank();
 	public static GameObject[] characters;
 	public static ACCurrencyContainer[] looks;
 	public static bool writeTraectories;

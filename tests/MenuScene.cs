@@ -13,14 +13,14 @@ public class MenuScene
 	public CPoints packPoints, pagePoints;
 	public SCSpriteNumbers total;
 	public CLelelItem[] items;
-	public readonly Sprite green = Host.Blank(), blue = Host.Blank(), white = Host.Blank(), black = Host.Blank();
+	public readonly Sprite green = Program.Blank(), blue = Program.Blank(), white = Program.Blank(), black = Program.Blank();
 	public ShopParts shopParts;
 	// settings
 	public SCSettings panel;
 	public SCMenuButton music, effects, help, hideHelp;
 
 	public static ACCurrencyContainer[] Looks() => new[] { new ACCurrencyContainer
-		{ type = CurrencyType.CTCarrot, goldInstance = Host.Blank(), activeInstance = Host.Blank(), inactiveInstance = Host.Blank() } };
+		{ type = CurrencyType.CTCarrot, goldInstance = Program.Blank(), activeInstance = Program.Blank(), inactiveInstance = Program.Blank() } };
 
 	public static CCurrency Currency(string name, Transform parent, CurrencyShowOption showAs, float x = 0, float y = 0, ACCurrencyContainer[] looks = null) =>
 		Host.Add<CCurrency>(Host.Obj(name, x, y, parent), new { currency = looks ?? Looks(), showAs });
@@ -121,7 +121,7 @@ public class MenuScene
 			music_object = music.gameObject, sound_effects_object = effects.gameObject, help_object = help.gameObject, bg_object = bg,
 			music_on = Renderer("on", music.gameObject), music_off = Renderer("off", music.gameObject),
 			sound_effects_on = Renderer("on", effects.gameObject), sound_effects_off = Renderer("off", effects.gameObject),
-			help = Renderer("sprite", help.gameObject), bg = Renderer("sprite", bg), bg_sprite = Host.Blank(), help_display = display,
+			help = Renderer("sprite", help.gameObject), bg = Renderer("sprite", bg), bg_sprite = Program.Blank(), help_display = display,
 		});
 	}
 }

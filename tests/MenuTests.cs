@@ -8,7 +8,7 @@ public class MenuTests
 	{
 		Host.Fresh();
 		var scenes = new List<(string, System.Action)> { ("00_00", MenuScene.Build) };
-		foreach (var level in levels) scenes.Add((level, Scenes.CameraOnly));
+		foreach (var level in levels) scenes.Add((level, Program.CameraScene));
 		Host.StartGame(scenes.ToArray());
 		return MenuScene.Last;
 	}
@@ -135,7 +135,7 @@ public class MenuTests
 		GameObject plain = null;
 		Host.StartGame(("00_00", () =>
 		{
-			Scenes.CameraOnly();
+			Program.CameraScene();
 			settings = Host.Button("settings", ActionType.ATSettings, -4, 0);
 			onBegin = Host.Button("pause", ActionType.ATPause, 0, 3, fields: new { ignoreInputManager = true });
 			gated = Host.Button("magnet", ActionType.TACheckMagnetCount, 4, 3, fields: new { ignoreInputManager = true, proceedEnableDisable = true });

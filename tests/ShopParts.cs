@@ -8,7 +8,7 @@ public class ShopParts
 	public SCMenuButton girlSelect, girlBuy, dogSelect, dogBuy, grannySelect, grannyBuy, rabbitSelect, rabbitBuy;
 	public SCMenuButton characterTab, powerupsTab, carrotsTab, buyStar, buyPortal, buyMagnet, buyBottle, buy3000;
 	public GameObject characters, powerups, carrotPacks, carrots;
-	public readonly Sprite selected = Host.Blank(), select = Host.Blank();
+	public readonly Sprite selected = Program.Blank(), select = Program.Blank();
 	public CPowerUp magnets;
 	public CStar stars;
 

@@ -158,7 +158,7 @@ public class ShopTests
 	public void AdsShowWhileAllowedAndStopAfterANoAdsPack()
 	{
 		Host.Fresh();
-		string printed = Host.Printed(() => Host.StartGame(("win_menu", () => { }), ("01_01", Scenes.CameraOnly)));
+		string printed = Host.Printed(() => Host.StartGame(("win_menu", () => { }), ("01_01", Program.CameraScene)));
 		Assert.Contains("EnableAd", printed);
 		Assert.Contains("ShowInterstitialAd", printed);
 		Scenes.Load("01_01");
