@@ -321,6 +321,7 @@ public class CPlayer : MonoBehaviour {
 				this.lastCheckpoint = closestCheckpoint;
 			} else {
 				applyingPortal = false;
+				Events.instance.Raise(new EVTDie(DieType.Start));
 				yield break;
 			}
 		} else {

@@ -70,10 +70,8 @@ public class MInput : MonoBehaviour {
     {
         bool _isHappen = false;
         _isHappen = deltaTime < 0.5f;
-        // Absolute coordinates are compared: a start x of -1 and an end x of 1 give a difference
-        // of 0.
-        _isHappen &= Mathf.Abs(Mathf.Abs(touchStart.y) - Mathf.Abs(touchEnd.y)) < 3;
-        _isHappen &= Mathf.Abs(Mathf.Abs(touchStart.x) - Mathf.Abs(touchEnd.x)) > 1.5f;
+        _isHappen &= Mathf.Abs(touchStart.y - touchEnd.y) < 3;
+        _isHappen &= Mathf.Abs(touchStart.x - touchEnd.x) > 1.5f;
 
         if (_isHappen)
         {

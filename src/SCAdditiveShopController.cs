@@ -187,8 +187,7 @@ public class SCAdditiveShopController : MonoBehaviour {
 		powerupsTab.SetActive(false);
 		getCarrotsTab.SetActive(false);
 
-		// Sets every button to the unselected look; this runs after the selected-character
-		// request, so a synchronous reply's highlight is overwritten.
+		// Sets every button to the unselected look; the selection is asked for afterwards.
 		rabbitButton.sprite = selectButtonSprite;
 		dogButton.sprite = selectButtonSprite;
 		girlButton.sprite = selectButtonSprite;
@@ -197,6 +196,7 @@ public class SCAdditiveShopController : MonoBehaviour {
 		girlButtonLetters.sprite = selectLettersSprite;
 		grannyButtonLetters.sprite = selectLettersSprite;
 		dogButtonLetters.sprite = selectLettersSprite;
+		Events.instance.Raise(new EVTCharacter(SendType.STRequest, CharacterType.CTNone));
 	}
 
 	/// <summary>
@@ -249,20 +249,21 @@ public class SCAdditiveShopController : MonoBehaviour {
 			characterTab.SetActive(true);
 			powerupsTab.SetActive(false);
 			getCarrotsTab.SetActive(false);
+			currentState = ShopState.SSCharacters;
 			Events.instance.Raise(new EVTRequestCurrencyType());
 			break;
 		case ActionType.ATPowerupsTab:
 			characterTab.SetActive(false);
 			powerupsTab.SetActive(true);
 			getCarrotsTab.SetActive(false);
+			currentState = ShopState.SSPowerups;
 			Events.instance.Raise(new EVTRequestCurrencyType());
 			break;
 		case ActionType.ATGetCarrotsTab:
 			characterTab.SetActive(false);
 			powerupsTab.SetActive(false);
 			getCarrotsTab.SetActive(true);
-			// Only this tab sets the carrots state, and the other tabs never clear it, so swipes
-			// stay enabled after leaving this tab.
+			// Swipes are honoured only in the carrots state.
 			currentState = ShopState.SSCarrots;
 			Events.instance.Raise(new EVTRequestCurrencyType());
 			break;

@@ -638,8 +638,8 @@ public class SCMenuController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Rebuilds the screen from the saved pack, page and state, with the camera shifted up by
-	/// yValue.
+	/// Rebuilds the screen from the saved pack, page and state, with the camera at yValue as Move
+	/// leaves it.
 	/// </summary>
 	public void Restore(){
 		
@@ -657,7 +657,7 @@ public class SCMenuController : MonoBehaviour {
 		levelPack1.transform.localPosition = new Vector3(camWidth, levelPack1.transform.localPosition.y, 0);
 		levelPack2.transform.localPosition = new Vector3(camWidth + cameraWidth, levelPack2.transform.localPosition.y, 0);
 		levelPack3.transform.localPosition = new Vector3(camWidth + cameraWidth*2, levelPack3.transform.localPosition.y, 0);		
-		Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y + yValue, 0);
+		Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, yValue, 0);
 		
 		
 		switch (currentState){

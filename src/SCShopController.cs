@@ -246,6 +246,7 @@ public class SCShopController : MonoBehaviour
 			characterTab.SetActive(true);
 			powerupsTab.SetActive(false);
 			getCarrotsTab.SetActive(false);
+			currentState = ShopState.SSCharacters;
 			Events.instance.Raise (new EVTRequestCurrencyType ());
 			
 			break;
@@ -254,6 +255,7 @@ public class SCShopController : MonoBehaviour
 			characterTab.SetActive(false);
 			powerupsTab.SetActive(true);
 			getCarrotsTab.SetActive(false);
+			currentState = ShopState.SSPowerups;
 			Events.instance.Raise (new EVTRequestCurrencyType ());
 			break;
 			
@@ -261,7 +263,7 @@ public class SCShopController : MonoBehaviour
 			characterTab.SetActive(false);
 			powerupsTab.SetActive(false);
 			getCarrotsTab.SetActive(true);
-			// Only this tab sets currentState, and swipes are honoured only in SSCarrots.
+			// Swipes are honoured only in SSCarrots.
 			currentState = ShopState.SSCarrots;
 			Events.instance.Raise (new EVTRequestCurrencyType ());
 			break;

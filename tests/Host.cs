@@ -129,12 +129,14 @@ public static class Host
 		Engine.Step();
 	}
 
-	/// <summary>A quick horizontal drag of six units.</summary>
-	public static void Swipe(bool left)
+	/// <summary>A quick horizontal drag of eight units across the middle of the view.</summary>
+	public static void Swipe(bool left) => Drag(new Vector3(left ? 4 : -4, -4), new Vector3(left ? -4 : 4, -4));
+
+	public static void Drag(Vector3 from, Vector3 to)
 	{
 		Vector3 c = Camera.main.transform.position;
-		Touch(c + new Vector3(left ? 8 : 2, -4), TouchPhase.Began);
-		Touch(c + new Vector3(left ? 2 : 8, -4), TouchPhase.Ended);
+		Touch(c + from, TouchPhase.Began);
+		Touch(c + to, TouchPhase.Ended);
 		Engine.Step();
 	}
 

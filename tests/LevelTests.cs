@@ -211,11 +211,13 @@ public class LevelTests
 		Engine.Run(1.5f);
 		Assert.Equal((new Vector3(22, 0.05f), 2), (LevelScene.Player.transform.position, pack.portalsCount));
 		Host.Press(l.portalButton);
-		Engine.Run(1.5f);
+		Engine.Run(3);
 		Assert.Equal((new Vector3(37, 0.05f), 1), (LevelScene.Player.transform.position, pack.portalsCount));
 		Host.Press(l.portalButton);
 		Engine.Run(1.5f);
 		Assert.Equal((new Vector3(37, 0.05f), 1), (LevelScene.Player.transform.position, pack.portalsCount));
+		Host.Press(l.magnetButton);
+		Assert.Equal(5, Host.Saved.magnetsCount);
 		LevelScene.MoveTo(10);
 		Host.Press(l.portalButton);
 		Engine.Run(1.5f);

@@ -119,6 +119,7 @@ public class MenuTests
 		Scenes.Load("01_24");
 		Scenes.Complete(10, false, false);
 		m = MenuScene.Last;
+		Assert.Equal(5f, Camera.main.transform.position.y);
 		Assert.False(m.pack2Lock.enabled);
 		Assert.True(m.pack3Lock.enabled);
 		Go(m.back, 1);
@@ -151,7 +152,9 @@ public class MenuTests
 		Assert.Contains(touches, t => t.hittedObjectID == plain.GetInstanceID() && t.phase == TouchPhase.Ended);
 		Host.Swipe(left: true);
 		Host.Swipe(left: false);
-		Assert.Equal(new[] { ActionType.ATSwipeLeft, ActionType.ATSwipeRight }, actions);
+		Host.Drag(new Vector3(-3, -4), new Vector3(4, -4));
+		Host.Drag(new Vector3(-1, -4.5f), new Vector3(4, 4.5f));
+		Assert.Equal(new[] { ActionType.ATSwipeLeft, ActionType.ATSwipeRight, ActionType.ATSwipeRight }, actions);
 
 		actions.Clear();
 		Host.Touch(settings.transform.position, TouchPhase.Began);

@@ -53,9 +53,17 @@ public class ShopTests
 		Assert.Equal(-9.34f, s.carrots.transform.position.x, 3);
 		Host.Swipe(left: false); Engine.Run(1);
 		Assert.Equal(0f, s.carrots.transform.position.x, 3);
+		Tap(s.characterTab);
+		Host.Swipe(left: true); Engine.Run(1);
+		Assert.Equal(0f, s.carrots.transform.position.x, 3);
 
 		Host.Raise(ActionType.ATWinAdditive);
 		Engine.Run(1);
+		Assert.Equal((ShopParts.overlay.selected, ShopParts.overlay.select), (ShopParts.overlay.girlButton.sprite, ShopParts.overlay.rabbitButton.sprite));
+		Tap(ShopParts.overlay.carrotsTab);
+		Tap(ShopParts.overlay.characterTab);
+		Host.Swipe(left: true); Engine.Run(1);
+		Assert.Equal(0f, ShopParts.overlay.carrots.transform.localPosition.x, 3);
 		Assert.True(ShopParts.overlay.dogSelect.gameObject.activeSelf && ShopParts.overlay.grannyBuy.gameObject.activeSelf);
 		Tap(ShopParts.overlay.dogSelect);
 		Assert.Equal(ShopParts.overlay.selected, ShopParts.overlay.dogButton.sprite);
