@@ -129,6 +129,7 @@ public class CBackground : MonoBehaviour {
 		cameraViewportWidth = Camera.main.pixelWidth/100f;
 		
 		//Synchronize instances and player position:
+		playerPreviosX = gameObject.transform.position.x;
 		for (int i = -2, z = 0; i <  3; ++i, ++z)
 		{
 			line_0[z].transform.position = new Vector3 (
@@ -187,13 +188,13 @@ public class CBackground : MonoBehaviour {
 				                                                 line_0[i].transform.localPosition.y, 0);
 			}
 			
-			if (line_2[i].transform.localPosition.x < (cameraViewportWidth/2+object_0Width*2)*(-1))
+			if (line_2[i].transform.localPosition.x < (cameraViewportWidth/2+object_2Width*2)*(-1))
 			{
 				line_2[i].transform.localPosition = new Vector3 (line_2[i].transform.localPosition.x+object_2Width*5*0.9995f,
 				                                                 line_2[i].transform.localPosition.y, 0);
 			}
 			
-			if (line_1[i].transform.localPosition.x < (cameraViewportWidth/2+object_0Width*2)*(-1))
+			if (line_1[i].transform.localPosition.x < (cameraViewportWidth/2+object_1Width*2)*(-1))
 			{
 				line_1[i].transform.localPosition = new Vector3 (line_1[i].transform.localPosition.x+object_1Width*5*0.9995f,
 				                                                 line_1[i].transform.localPosition.y, 0);

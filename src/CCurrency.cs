@@ -77,6 +77,7 @@ public class CCurrency : MonoBehaviour
 		
 		if (player == null)
 		{
+			moving = false;
 			yield break;
 		}
 		
@@ -87,12 +88,14 @@ public class CCurrency : MonoBehaviour
 			if (pause)
 			{
 				yield return null;
+				continue;
 			}
 			
 			// Beyond 20 units the pull is dropped and the coin goes back to its spawn point.
 			if (Vector3.Distance(gameObject.transform.position, player.transform.position) > 20f)
 			{
 				gameObject.transform.position = initialPosition;
+				moving = false;
 				yield break;
 			}
 			

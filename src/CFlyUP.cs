@@ -11,14 +11,14 @@ public class CFlyUP : MonoBehaviour
 	private Vector3 exitPoint = Vector3.zero;	
 	
 	/// <summary>
-	/// Waits one second before looking up the player, animator and exit marker, so the player
-	/// tagged object exists by then. Until this finishes those fields are unset.
+	/// Takes the pad's own animator at once, so a pause can reach it; waits one second before
+	/// looking up the player and exit marker, so the player tagged object exists by then.
 	/// </summary>
 	private IEnumerator Start()
 	{
+		_animator = gameObject.GetComponent<Animator>();
 		yield return new WaitForSeconds(1.0f);
 		player = GameObject.FindGameObjectWithTag("Player");
-		_animator = gameObject.GetComponent<Animator>();
 		
 		exitPoint = gameObject.transform.FindChild("ExitMarker").transform.position;		
 	}

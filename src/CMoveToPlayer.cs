@@ -76,7 +76,7 @@ public class CMoveToPlayer : MonoBehaviour
 		// from the spawn point.
 		var initialPosition = gameObject.transform.position;
 		
-		while (Vector3.Distance(gameObject.transform.position,initialPosition) < 2000.0f)
+		while (Vector3.Distance(gameObject.transform.position,initialPosition) < movingLimit)
 	    {
 			// While paused the loop keeps running but does not move, so resuming continues the
 			// same charge.

@@ -14,7 +14,7 @@ public class CPlayer : MonoBehaviour {
 	private bool isOnGround, isOnRail, jumpAllowed = false, jumpPressed, isPlayerInInitposition = true, accPressed, finishing;
 	private bool isGrounded = true, rotating, diying, applyingPortal, applyingMagnet, applyingBottle;
 	private bool noSlams = true, showAds;
-	private bool pauseState;
+	private bool pauseState, kinematicStorage;
 	/// <summary>
 	/// Guards that keep each looping coroutine to a single instance.
 	/// </summary>
@@ -410,9 +410,10 @@ public class CPlayer : MonoBehaviour {
 		if (diying)
 			return;
 		if (e.activeState) {
-			// Velocity is stored so it can be restored on unpause. Kinematic mode stops gravity
-			// meanwhile.
+			// Velocity and the kinematic state are stored so they can be restored on unpause.
+			// Kinematic mode stops gravity meanwhile.
 			this.velocityStorage = _rigidBody.velocity;
+			this.kinematicStorage = _rigidBody.isKinematic;
 			_rigidBody.velocity = Vector2.zero;
 			this._animator.speed = 0;
 			this._rigidBody.isKinematic = true;
@@ -421,7 +422,7 @@ public class CPlayer : MonoBehaviour {
 			_rigidBody.velocity = this.velocityStorage;
 			this.velocityStorage = Vector2.zero;
 			_animator.speed = 1;
-			_rigidBody.isKinematic = false;
+			_rigidBody.isKinematic = this.kinematicStorage;
 			this.pauseState = false;
 		}
 	}

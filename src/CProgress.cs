@@ -154,8 +154,9 @@ public class CProgress : MonoBehaviour {
 
         Rect fillRect = fillBar.rect;
 
-        // Cropping the source rect to the covered fraction makes the bar grow from its left edge.
-        fillRect.width *= (1f - distanceToPlayer / distance);
+        // Cropping the source rect to the covered fraction, kept within 0..1, makes the bar grow
+        // from its left edge.
+        fillRect.width *= Mathf.Clamp01(1f - distanceToPlayer / distance);
 
         progressMarker.transform.localPosition = new Vector3(fillRect.width / 100f - 0.4f, -0.4f, 0f);
 
@@ -163,9 +164,11 @@ public class CProgress : MonoBehaviour {
         // (width / 100 / 2).
         progressBar.transform.localPosition = new Vector3(0 + fillRect.width / 200f, 0f, 0f);
 
-        // A new Sprite is created on every redraw.
+        // A new Sprite is created on every redraw; the one it replaces is destroyed.
         Sprite newSprite = Sprite.Create(fillBar.texture, fillRect, new Vector2(0.5f, 0.5f), 100);
 
+        if (barRenderer.sprite != null)
+            Destroy(barRenderer.sprite);
         barRenderer.sprite = newSprite;
     }
 

@@ -61,8 +61,7 @@ public class CShout : MonoBehaviour
     {
         if (e.loadMenu)
         {
-            // The win banner skips the queue; PlayShout ignores the request if another shout is
-            // already playing.
+            // The win banner skips the queue; PlayShout starts it once the shout playing ends.
             PrepareToPLay(winObject, Camera.main.transform, new Vector3(0f, 2.3f, 0f));
 
             StartCoroutine(PlayShout(winObject.GetComponent<Animator>()));
@@ -238,9 +237,14 @@ public class CShout : MonoBehaviour
     /// </summary>
     IEnumerator PlayShout(Animator _animator)
     {
-        // Only one shout plays at a time; later requests return at once without playing.
-        if (playingShout)
-            yield break;
+        // Only one shout plays at a time: a random cheer asked for meanwhile is dropped, any other
+        // shout waits for the one playing to end.
+        while (playingShout)
+        {
+            if (System.Array.IndexOf(shouts, _animator.gameObject) >= 0)
+                yield break;
+            yield return null;
+        }
 
         playingShout = true;
 

@@ -56,10 +56,11 @@ public class MInput : MonoBehaviour {
                         listOfPossibleTaps.Add(colliders[i].gameObject.GetInstanceID());
                         break;
                     case TouchPhase.Stationary:
-                        // While the touch is stationary, every queued id is raised once for each
-                        // collider found this frame.
-                        foreach (int _id in listOfPossibleTaps)
-                            Events.instance.Raise(new EVTTouch(Input.touches[0].phase, _id));
+                        // While the touch is stationary, every queued id is raised once a frame,
+                        // however many colliders are under it.
+                        if (i == 0)
+                            foreach (int _id in listOfPossibleTaps)
+                                Events.instance.Raise(new EVTTouch(Input.touches[0].phase, _id));
                         break;
                 }
             }

@@ -1192,8 +1192,8 @@ public class MLevel : MonoBehaviour
         {
             musicSource.volume = 0.0f;
         }
-        // On every start the default character is unlocked and made the selected one. Any
-        // selection saved in an earlier session is overwritten.
+        // On every start the default character is unlocked, and made the selected one when the
+        // save names none; a selection saved in an earlier session stays.
         switch(defaultCharacter)
         {
             case CharacterType.CTRabbit:
@@ -1209,7 +1209,10 @@ public class MLevel : MonoBehaviour
             test.grannyActive = true;
             break;
         }
-        test.selectedCharacter = defaultCharacter;
+        if(test.selectedCharacter == CharacterType.CTNone)
+        {
+            test.selectedCharacter = defaultCharacter;
+        }
         test.Save(path + "/" + fileName);
 
         // The saved ad flag decides whether ads run. Buying any pack except the smallest clears it

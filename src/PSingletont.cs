@@ -51,10 +51,11 @@ public class PSingletont<T> : MonoBehaviour where T : Component {
 	}
 
 	/// <summary>
-	/// Any instance being destroyed sets the quitting flag, which also blocks Instance after a
-	/// plain scene-level destroy.
+	/// The kept instance being destroyed sets the quitting flag; a second copy removed in Awake
+	/// leaves it as it was.
 	/// </summary>
 	public virtual void OnDestroy() {
-		applicationIsQuitting = true;
+		if (_instance == this)
+			applicationIsQuitting = true;
 	}
 }

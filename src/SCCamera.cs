@@ -22,12 +22,15 @@ public class SCCamera : MonoBehaviour {
 
 	private bool tracking = false;
 
+	private bool offsetNarrowed = false;
+
 	private void OnEnable() {
 		Events.instance.AddListener<EVTExecutionOrder>(ProceedExecutionOrder);
 	}
 
 	private void OnDisable() {
 		Events.instance.RemoveListener<EVTExecutionOrder>(ProceedExecutionOrder);
+		tracking = false;
 	}
 
 	private void ProceedExecutionOrder(EVTExecutionOrder e) {
@@ -83,10 +86,11 @@ public class SCCamera : MonoBehaviour {
 		
 		// Aspect rounded to two decimals, e.g. 1024x768 gives 1.33.
 		float windowAspect = Mathf.Round(((float)Screen.width / (float)Screen.height) * 100.0f) / 100.0f;
-		if(windowAspect < 1.5f && playerXOffset != 0.0f) {
-			// On screens narrower than 3:2 the offset shrinks 0.75 toward zero, keeping its sign:
-			// 3 becomes 2.25, -3 becomes -2.25.
-			playerXOffset = (playerXOffset/Mathf.Abs(playerXOffset))*(Mathf.Abs(playerXOffset) - 0.75f);
+		if(windowAspect < 1.5f && playerXOffset != 0.0f && !offsetNarrowed) {
+			// On screens narrower than 3:2 the offset shrinks 0.75 toward zero once, not again on
+			// each restart, keeping its sign: 3 becomes 2.25, -3 becomes -2.25, 0.5 becomes 0.
+			offsetNarrowed = true;
+			playerXOffset = (playerXOffset/Mathf.Abs(playerXOffset))*Mathf.Max(Mathf.Abs(playerXOffset) - 0.75f, 0f);
 		}
 		if(player != null) {
 			gameObject.transform.position = new Vector3(player.transform.position.x - playerXOffset, player.transform.position.y - playerYOffset, 0.0f);

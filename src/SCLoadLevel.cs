@@ -22,7 +22,9 @@ public class SCLoadLevel : MonoBehaviour {
 		for (int i = 0; i < Input.touchCount; i++) {
 			var hitColliders = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.touches[i].position));
 			for (int j = 0; j < hitColliders.Length; j++) {
-				if(hitColliders[j].gameObject.Equals(this.gameObject)){
+				if(hitColliders[j].gameObject.Equals(this.gameObject) && !loading){
+					// Asked once: a finger resting over later polls raises nothing more.
+					loading = true;
 					Debug.Log("level pressed");
 					Events.instance.Raise(new EVTMenu(ActionType.ATLoadLevelAtLevelsPage));
 					return;

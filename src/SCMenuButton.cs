@@ -135,8 +135,6 @@ public class SCMenuButton : MonoBehaviour {
 			string selectedLevelName = levelItem.levelName;
 			if(selectedLevelName!=null){
 				Events.instance.Raise(new EVTLoadLevel(selectedLevelName, false));
-				// ATButtonPressed is raised again by the caller, so a level load raises it twice.
-				Events.instance.Raise(new EVTMenu(ActionType.ATButtonPressed));
 			}
 		}
 		this.gameObject.transform.localScale = initialScale;
@@ -150,10 +148,13 @@ public class SCMenuButton : MonoBehaviour {
 		// twice.
 		childColliders = this.gameObject.GetComponentsInChildren<Collider2D>();
 		initialScale = this.gameObject.transform.localScale;
+	}
+
+	void Update () {
+		// Buttons that skip the input manager poll touches themselves every frame, so a Began
+		// phase, which lasts one frame, is never missed.
 		if(ignoreInputManager){
-			// Buttons that skip the input manager poll touches themselves at the physics step
-			// rate.
-			InvokeRepeating("ProceedInput", 0.1f, Time.fixedDeltaTime);
+			ProceedInput();
 		}
 	}
 

@@ -167,7 +167,8 @@ public class SCMenuController : MonoBehaviour {
 				backButton.GetComponent<SpriteRenderer>().sprite = blueButton;
 				previosState = MenuState.MSInitial;
 				currentState = MenuState.MSLevelPacks;
-				// Move sets currentState again to MSLevelPacks when the move finishes.
+				// Move sets currentState again to MSLevelPacks when the move finishes, unless the
+				// shop was opened meanwhile.
 				StartCoroutine(Move(MoveDirection.MDUp));
 			break;
 			// PLAY BUTTON ROUTINE -> end
@@ -630,7 +631,9 @@ public class SCMenuController : MonoBehaviour {
 					levelPack1.SetActive(true);
 					levelPack2.SetActive(true);
 					levelPack3.SetActive(true);
-					currentState = MenuState.MSLevelPacks;
+					// A shop opened while the buttons faded in stays open.
+					if (currentState != MenuState.MSShop)
+						currentState = MenuState.MSLevelPacks;
 					break;
 		}
 		Camera.main.transform.position = endPoint;

@@ -63,6 +63,11 @@ public class SCShopController : MonoBehaviour
 		Events.instance.RemoveListener<EVTCharacter>	(ProceedCharacter);
 		Events.instance.RemoveListener<EVTMenu> 		(ProceedAction);
 		Events.instance.RemoveListener<EVTSend>	(ProceedSend);
+		if(shifting)
+		{
+			shifting = false;
+			carrots.transform.localPosition = new Vector3(0, carrots.transform.localPosition.y, carrots.transform.localPosition.z);
+		}
 	}
 	#endregion
 

@@ -117,17 +117,17 @@ public class SCSpriteNumbers : MonoBehaviour {
 
 		int id = 0;
 		// Text that is not an integer is left alone. The value is zero-padded to length digits,
-		// for example 42 with length 5 gives "00042".
+		// for example 42 with length 5 gives "00042"; it is kept between 0 and the largest number
+		// of length digits, so 123 with length 2 shows "99".
 		if(int.TryParse(text, out id))
 		{
+			id = Math.Max(0, Math.Min(id, (int)Math.Pow(10, length) - 1));
 			string formatString = string.Empty;
 			for(int i = 0; i < length; i ++)
 			{
 				formatString+= '0';
 			}
 			text = id.ToString(formatString);
-			// If the number has more digits than length, text is longer than letters and indexing
-			// goes past the array. A negative value adds a '-' that int.Parse rejects.
 			for(int i = 0; i < text.Length; i ++)
 			{
 				int iToSprite = int.Parse(text[i].ToString());

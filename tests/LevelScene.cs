@@ -179,8 +179,8 @@ public class LevelScene
 			winObject = Shout("win", shouts.transform),
 		});
 		l.bgHolder = Host.Obj("background", 0, 0, cam);
-		GameObject Layer(string n) { var go = Host.Obj(n); Host.Add<SpriteRenderer>(go, new { sprite = Program.Blank(1000, 400) }); return go; }
-		l.background = Host.Add<CBackground>(l.bgHolder, new { object_0 = Layer("hills"), object_1 = Layer("trees"), object_2 = Layer("clouds") });
+		GameObject Layer(string n, int width = 1000) { var go = Host.Obj(n); Host.Add<SpriteRenderer>(go, new { sprite = Program.Blank(width, 400) }); return go; }
+		l.background = Host.Add<CBackground>(l.bgHolder, new { object_0 = Layer("hills"), object_1 = Layer("trees"), object_2 = Layer("clouds", 2000) });
 	}
 
 	static GameObject Overlay(string name, string tag, float x, float y)

@@ -70,7 +70,16 @@ public class LevelTests
 	public void PadsCarryThePlayerEnemiesChargeAndTheBackgroundFollows()
 	{
 		Start();
-		var l = LevelScene.Play();
+		Events.instance.Raise(new EVTLoadLevel("01_01"));
+		while (Application.loadedLevelName != "01_01") Engine.Step();
+		Engine.Step();
+		Events.instance.Raise(new EVTPause(true));
+		Assert.Equal(0f, LevelScene.Last.pad.GetComponent<Animator>().speed);
+		Events.instance.Raise(new EVTPause(false));
+		Engine.Run(5);
+		var l = LevelScene.Last;
+		var clouds = Enumerable.Range(0, l.bgHolder.transform.childCount).Select(i => l.bgHolder.transform.GetChild(i)).Where(t => t.name.StartsWith("clouds")).ToArray();
+		Assert.Equal(new[] { -40f, -20f, 0f, 20f, 40f }, clouds.Select(t => Mathf.Round(t.localPosition.x)).OrderBy(x => x));
 		l.Run();
 		LevelScene.Touch(l.pad.gameObject);
 		Engine.Run(3);
@@ -78,9 +87,12 @@ public class LevelTests
 		Assert.False(LevelScene.Body.isKinematic);
 
 		float x = l.enemy.transform.position.x;
+		Host.Set(l.enemy.GetComponent<CMoveToPlayer>(), new { movingLimit = 4f });
 		LevelScene.Touch(l.eye, move: false);
 		Engine.Run(1);
 		Assert.InRange(l.enemy.transform.position.x, x - 3.2f, x - 2.9f);
+		Engine.Run(1);
+		Assert.InRange(l.enemy.transform.position.x, x - 4.1f, x - 3.99f);
 
 		var layer = l.bgHolder.transform.GetChild(0);
 		float layerX = layer.position.x;
@@ -125,6 +137,7 @@ public class LevelTests
 		LevelScene.Touch(l.checkpoint);
 		Assert.Contains(l.progress.GetComponentsInChildren<SpriteRenderer>(), r => r.sprite == l.shineStar);
 		Assert.True(level.GetComponents<AudioSource>().Single(a => a.clip == level.checkpoint).isPlaying);
+		LevelScene.Tap(l.jump);
 		LevelScene.Touch(l.eye, move: false);
 		l.log.transform.position = new Vector3(55, 0);
 		Engine.Run(0.5f);
@@ -134,11 +147,21 @@ public class LevelTests
 		Assert.Equal(new Vector3(50, 0.5f), l.enemy.transform.position);
 		Assert.Equal(new Vector3(55, 3), l.log.transform.position);
 		Assert.True(level.GetComponents<AudioSource>().Single(a => a.clip == level.slam).isPlaying);
+		Assert.False(l.shout.checkpointObject.activeSelf);
+		Assert.Contains(Enumerable.Range(0, l.bgHolder.transform.childCount), i => l.bgHolder.transform.GetChild(i).position.x == l.bgHolder.transform.position.x);
+		Host.Press(l.pause);
+		Engine.Run(0.5f);
+		Host.Tap(LevelScene.resume);
+		Assert.True(LevelScene.Body.isKinematic);
 
 		l.Run();
 		l.Die();
 		l.Run();
-		l.Die();
+		LevelScene.Touch(l.hazard);
+		LevelScene.Animator.Play("SloapFront", 0, 0);
+		Engine.Run(2);
+		LevelScene.Touch(l.checkpoint2);
+		Engine.Run(4);
 		Assert.Equal("1", l.livesHud.text);
 		Assert.True(LevelScene.continueButton);
 		Assert.Equal("01_01", Application.loadedLevelName);
@@ -159,7 +182,9 @@ public class LevelTests
 		LevelScene.Touch(l.carrots[0]);
 		foreach (var gold in l.gold) LevelScene.Touch(gold);
 		LevelScene.Touch(l.finish);
-		Engine.Run(2.2f);
+		Engine.Run(1.2f);
+		LevelScene.Touch(l.checkpoint2, move: false);
+		Engine.Run(1);
 		Assert.Equal(132, LevelScene.Player.score);
 		Assert.False(level.GetComponents<AudioSource>().Single(a => a.clip == level.forestMusic).isPlaying);
 		Assert.True(level.GetComponents<AudioSource>().Single(a => a.clip == level.win).isPlaying);
@@ -174,6 +199,13 @@ public class LevelTests
 		Assert.Equal(Color.white, ((SpriteRenderer)Host.Get(LevelScene.highScore, "myLetters")).color);
 		Assert.Equal(Color.white, LevelScene.cups.cup.GetComponent<SpriteRenderer>().color);
 		Assert.Equal(Color.white, ((SpriteRenderer)Host.Get(LevelScene.noSlams, "heart")).color);
+
+		var bar = l.progress.transform.FindChild("Bar").GetComponent<SpriteRenderer>();
+		var drawn = bar.sprite;
+		LevelScene.MoveTo(72);
+		Engine.Run(0.1f);
+		Assert.False(drawn);
+		Assert.Equal(400f, bar.sprite.rect.width);
 	}
 
 	[Fact]

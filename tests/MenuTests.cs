@@ -166,8 +166,13 @@ public class MenuTests
 		Assert.Equal(new[] { ActionType.ATSettings, ActionType.ATButtonPressed }, actions);
 
 		actions.Clear();
-		Host.Touch(onBegin.transform.position, TouchPhase.Began, 2);
-		Assert.Contains(ActionType.ATPause, actions);
+		for (int tap = 0; tap < 6; tap++)
+		{
+			Host.Touch(onBegin.transform.position, TouchPhase.Began);
+			Host.Touch(onBegin.transform.position, TouchPhase.Ended);
+			Engine.Run(3 / 60f);
+		}
+		Assert.Equal(6, actions.FindAll(a => a == ActionType.ATPause).Count);
 		actions.Clear();
 		Host.Press(gated);
 		Assert.Empty(actions);

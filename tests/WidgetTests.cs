@@ -53,6 +53,12 @@ public class WidgetTests
 		Assert.Equal(new[] { 0, 0, 4, 2 }.Select(d => numbers.numbers[d]), digits.Select(r => r.sprite));
 		Assert.Equal(new[] { -0.98f, -0.49f, 0, 0.49f }, digits.Select(r => r.transform.localPosition.x));
 		Assert.Equal(5, digits[0].sortingOrder);
+		numbers.text = "12345";
+		Engine.Step();
+		Assert.Equal("9999", numbers.text);
+		numbers.text = "-7";
+		Engine.Step();
+		Assert.Equal("0000", numbers.text);
 		Assert.Equal(("GUI", 7), (text.sortingLayerName, text.sortingOrder));
 		Assert.Equal(camera.transform, relative.transform.parent);
 		Assert.Equal(new Vector3(6 * camera.aspect * 0.5f, -3), relative.transform.localPosition);
@@ -130,6 +136,7 @@ public class WidgetTests
 		Assert.Same(first, PSingletont<MonoBehaviour>.Instance);
 		Application.LoadLevel("widgets");
 		Assert.True(first);
+		Assert.Same(first, PSingletont<MonoBehaviour>.Instance);
 		Assert.Single(Object.FindObjectsOfType(typeof(SCDontDestroyOnLoad)));
 		Assert.Equal(2, GameObject.FindObjectsOfType(typeof(Transform)).Count(t => ((Transform)t).name == "kept"));
 	}

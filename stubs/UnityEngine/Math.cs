@@ -88,6 +88,8 @@ namespace UnityEngine
 		public static int Abs(int i) => Math.Abs(i);
 		public static float Round(float f) => (float)Math.Round(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
+		public static float Max(float a, float b) => Math.Max(a, b);
+		public static float Clamp01(float f) => Math.Clamp(f, 0f, 1f);
 	}
 
 	public static class Random
